@@ -36,8 +36,8 @@ public class Door : MonoBehaviour
         handle2Dist = Vector3.Distance(handle2.transform.position, player.transform.position);
 
 
-        handle1Dist_AI = Vector3.Distance(handle1.transform.position, player.transform.position);
-        handle2Dist_AI = Vector3.Distance(handle2.transform.position, player.transform.position);
+        handle1Dist_AI = Vector3.Distance(handle1.transform.position, father.transform.position);
+        handle2Dist_AI = Vector3.Distance(handle2.transform.position, father.transform.position);
 
     }
 
@@ -143,7 +143,7 @@ public class Door : MonoBehaviour
                 AudioManager.Instance.StartCoroutine(AudioManager.Instance.PlaySound(AudioManager.Instance.doorClose, 1f, 0.1f));
 
             }
-            if (anim.GetBool("open1") && handle1Dist < handle2Dist_AI)
+            if (anim.GetBool("open1") && handle1Dist_AI < handle2Dist_AI)
             {
                 anim.SetBool("open", false);
                 anim.SetBool("open1", false);
