@@ -15,7 +15,8 @@ public class PlayerRaycast : MonoBehaviour
     public RaycastHit hit;
 
     public string moveObjName = string.Empty;
-    public float carryDistance = 0.5f;
+    // Where a carried object is held, in the player's view: right, low and ahead, like a hand.
+    public Vector3 holdOffset = new Vector3(0.3f, -0.4f, 0.6f);
     public bool hide;
     public bool gunBool;
 
@@ -32,10 +33,15 @@ public class PlayerRaycast : MonoBehaviour
 
         if (moveObj != null)
         {
-            moveObj.transform.position = transform.position + transform.forward * carryDistance;
+            moveObj.transform.position = transform.position + transform.rotation * holdOffset;
         }
-        gunBool = moveObjName == "gun";
 
+        if (CnInputManager.GetButtonDown("fire") && gunBool)
+        {
+            // Fired from the gun in hand.
+            GameObject shot = Instantiate(bullet, moveObj.transform.position, transform.rotation);
+            shot.GetComponent<Rigidbody>().velocity = transform.forward * bulletSpeed;
+        }
         if (CnInputManager.GetButtonDown("hand") && hit.transform != null)
         {
             Hand();
@@ -53,16 +59,12 @@ public class PlayerRaycast : MonoBehaviour
         {
             hide = false;
         }
-        if (CnInputManager.GetButtonDown("fire") && gunBool)
-        {
-            GameObject shot = Instantiate(bullet, transform.position + transform.forward, transform.rotation);
-            shot.GetComponent<Rigidbody>().velocity = transform.forward * bulletSpeed;
-        }
         if (CnInputManager.GetButtonDown("axe") && moveObjName == "axe" && hit.transform != null && hit.transform.CompareTag("box"))
         {
             hit.transform.gameObject.SetActive(false);
             AudioManager.Instance.StartCoroutine(AudioManager.Instance.PlaySound(AudioManager.Instance.woodBreak, 1f));
         }
+        gunBool = moveObjName == "gun";
     }
 
     void Hand()
