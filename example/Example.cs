@@ -53,7 +53,8 @@ public static class Example
             float[] xyz = words.Skip(2).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
             target.transform.position = new Vector3(xyz[0], xyz[1], xyz[2]);
         }
-        else if (target != null && words[0] == "send" && (words.Length == 3 || words.Length == 4 && other != null))
+        else if (target != null && words[0] == "send" && words.Length > 2 && (words[2] is "OnTriggerEnter" or "OnCollisionEnter" or "OnControllerColliderHit"
+            ? words.Length == 4 && other?.GetComponent<Collider>() != null : words.Length == 3))
         {
             target.SendMessage(words[2], words[2] switch
             {
@@ -144,7 +145,9 @@ public static class Example
 
         Door(player, "Door", 0);
         Door(player, "LockedDoor", 1).locked = true;
-        Thing("Cabinet", "cabinet", 2).AddComponent<Animator>().gameObject.AddComponent<Cabinet>();
+        GameObject cabinet = Thing("Cabinet", "cabinet", 2);
+        cabinet.AddComponent<Animator>();
+        cabinet.AddComponent<Cabinet>();
         Thing("Food", "food", 3);
         string[] pickups = { "Key", "crowbar", "gun", "axe" };
         for (int i = 0; i < pickups.Length; i++)
@@ -204,6 +207,8 @@ public static class Example
         caught.lookPos = father.transform;
         caught.smoothSpeed = 2;
         caught.explosionParticle = At("Explosion", new Vector3(0, 3, -6)).AddComponent<ParticleSystem>();
+        // The scene's first frame, so that each Start has run before any input.
+        Host.Step(1 / 60f);
     }
 
     static Door Door(GameObject player, string name, int slot)

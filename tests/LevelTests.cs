@@ -18,7 +18,6 @@ public class LevelTests
     {
         Example.Build();
         Console.SetOut(output);
-        Run("wait 0");
     }
 
     static void Run(params string[] lines)
