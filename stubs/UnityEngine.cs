@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Host.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>().FirstOrDefault();
+            return Host.ActiveComponents().OfType<T>().FirstOrDefault();
         }
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
@@ -188,33 +188,30 @@ namespace UnityEngine
         {
             hitInfo = default;
             float nearest = maxDistance;
-            foreach (GameObject go in Host.objects.Where(go => go.activeInHierarchy))
+            foreach (Collider collider in Host.ActiveComponents().OfType<Collider>().Where(c => c.enabled))
             {
-                foreach (Collider collider in go.components.OfType<Collider>().Where(c => c.enabled))
+                BoxCollider box = collider as BoxCollider;
+                Vector3 center = collider.transform.position + (box != null ? box.center : Vector3.zero);
+                Vector3 half = (box != null ? box.size : Vector3.one) * 0.5f;
+                float enter = 0, exit = nearest;
+                bool inside = true;
+                for (int i = 0; i < 3 && enter <= exit; i++)
                 {
-                    BoxCollider box = collider as BoxCollider;
-                    Vector3 center = go.transform.position + (box != null ? box.center : Vector3.zero);
-                    Vector3 half = (box != null ? box.size : Vector3.one) * 0.5f;
-                    float enter = 0, exit = nearest;
-                    bool inside = true;
-                    for (int i = 0; i < 3 && enter <= exit; i++)
+                    float min = center[i] - half[i], max = center[i] + half[i];
+                    inside &= origin[i] >= min && origin[i] <= max;
+                    if (Math.Abs(direction[i]) < 1e-6f)
                     {
-                        float min = center[i] - half[i], max = center[i] + half[i];
-                        inside &= origin[i] >= min && origin[i] <= max;
-                        if (Math.Abs(direction[i]) < 1e-6f)
-                        {
-                            if (origin[i] < min || origin[i] > max) exit = -1;
-                            continue;
-                        }
-                        float t1 = (min - origin[i]) / direction[i], t2 = (max - origin[i]) / direction[i];
-                        enter = Math.Max(enter, Math.Min(t1, t2));
-                        exit = Math.Min(exit, Math.Max(t1, t2));
+                        if (origin[i] < min || origin[i] > max) exit = -1;
+                        continue;
                     }
-                    if (!inside && enter <= exit)
-                    {
-                        nearest = enter;
-                        hitInfo.transform = go.transform;
-                    }
+                    float t1 = (min - origin[i]) / direction[i], t2 = (max - origin[i]) / direction[i];
+                    enter = Math.Max(enter, Math.Min(t1, t2));
+                    exit = Math.Min(exit, Math.Max(t1, t2));
+                }
+                if (!inside && enter <= exit)
+                {
+                    nearest = enter;
+                    hitInfo.transform = collider.transform;
                 }
             }
             return hitInfo.transform != null;
@@ -363,7 +360,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (AI.NavMeshAgent agent in objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<AI.NavMeshAgent>())
+            foreach (AI.NavMeshAgent agent in ActiveComponents().OfType<AI.NavMeshAgent>())
             {
                 Vector3 way = agent.destination - agent.transform.position;
                 float step = agent.speed * deltaTime;
@@ -378,6 +375,8 @@ namespace UnityEngine
                 if (time >= timer.at - 1e-4 && timers.Remove(timer)) timer.act();
             }
         }
+
+        internal static IEnumerable<Component> ActiveComponents() => objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components);
 
         /// <summary>The scene's object of that name, active or not.</summary>
         public static GameObject Find(string name) => objects.Find(go => go.name == name);
