@@ -46,7 +46,7 @@ public class EndGameManager : MonoBehaviour
             //BUTTON
             if (player.moveObjName ==openName && CnControls.CnInputManager.GetButtonDown("key"))
             {
-                if(player.hit.transform.name == purpleKey.name)
+                if(player.hit.transform.name == purpleKey.name && !keylock)
                 {
                     keylock = true;
                     AudioManager.Instance.StartCoroutine(AudioManager.Instance.PlaySound(AudioManager.Instance.openLock, 1f));

@@ -56,8 +56,10 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
+        /// <summary>Null when T is a Rigidbody and one is there already: an object holds one Rigidbody.</summary>
         public T AddComponent<T>() where T : Component, new()
         {
+            if (typeof(T) == typeof(Rigidbody) && GetComponent<Rigidbody>() != null) return null;
             T component = new T();
             Attach(component);
             return component;

@@ -275,7 +275,7 @@ public class LevelTests
             "look wood2", "press crowbar", "look wood3", "press crowbar");
         Assert.Equal(0, Sounds("openLock"));
         Assert.Equal(3, Sounds("woodBreak"));
-        Run("move Daddy 0 0 300", "look Key", "press hand", "look Lock", "press key");
+        Run("move Daddy 0 0 300", "look Key", "press hand", "look Lock", "press key", "press key");
         Assert.Equal(1, Sounds("openLock"));
         Assert.True(Host.Find("DaddyText").activeInHierarchy);
         Run("move Player 0 0 -20", "wait 4");
